@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class ForestGuyController : MonoBehaviour
+{
+
+    public enum AnimToPlay { Avancer, Ralentir, Stop };
+    public Animator _animator;
+    public AnimToPlay AnimAjouer;
+    public bool ShouldLookAt;
+    public Transform Target;
+    private Vector3 tempPos;
+	// Use this for initialization
+	void Start ()
+	{
+        // The state name is the enum name, so Animator states must be named exactly Avancer,
+        // Ralentir or Stop.
+        _animator.Play(AnimAjouer.ToString());
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	    if (!ShouldLookAt)
+	    {
+	        return;
+	    }
+
+	    if (Target == null)
+	    {
+	        getTarget();
+	    }
+	    else
+	    {
+	        tempPos = new Vector3(Target.position.x, Target.position.y, Target.position.z);
+	        transform.LookAt(tempPos);
+	    }
+	}
+
+    public void getTarget()
+    {
+        // Looks up the object named "Truck" every frame until one is found; if it never exists,
+        // Find returns null and .transform throws each frame.
+        Target = GameObject.Find("Truck").transform;
+    }
+}
