@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public class ExplodingCrate : MonoBehaviour {
@@ -31,8 +32,8 @@ public class ExplodingCrate : MonoBehaviour {
     public void DestroyCrate()
     {
         // Pieces are unparented first, so they stay visible after this crate object is
-        // deactivated.
-        foreach (Transform child in ExplodedCrate)
+        // deactivated. A copy of the list is walked, since each piece leaves it.
+        foreach (Transform child in ExplodedCrate.Cast<Transform>().ToList())
         {
             child.transform.SetParent(null);
         }

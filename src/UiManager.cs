@@ -128,7 +128,7 @@ public class UiManager : MonoBehaviour {
         float  percentage = ( CollectedDots * 100)/TotalDots;
         int Stars= 0;
         float p = percentage / 100;
-        if (p < .1f)
+        if (p <= .33f)
             Stars = 1;
         else if (p > .33f && p < .66f)
             Stars = 2;
@@ -139,8 +139,10 @@ public class UiManager : MonoBehaviour {
         // Only a better result replaces the stored star count for this level.
         if(GlobalsSingleton.Instance.LevelStars[GlobalsSingleton.Instance.SelectedLevel]< Stars)
             GlobalsSingleton.Instance.LevelStars[GlobalsSingleton.Instance.SelectedLevel] = Stars;
-        // The bounds check stops the last level from writing past the end of LevelStars.
-        if (GlobalsSingleton.Instance.SelectedLevel + 1 < GlobalsSingleton.Instance.LevelStars.Count)
+        // The bounds check stops the last level from writing past the end of LevelStars; a next
+        // level already open keeps its stars.
+        if (GlobalsSingleton.Instance.SelectedLevel + 1 < GlobalsSingleton.Instance.LevelStars.Count
+            && GlobalsSingleton.Instance.LevelStars[GlobalsSingleton.Instance.SelectedLevel + 1] < 0)
             GlobalsSingleton.Instance.LevelStars[GlobalsSingleton.Instance.SelectedLevel +1] = 0;
 
 		LevelScoreTxt.text = "********";
