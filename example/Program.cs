@@ -28,6 +28,7 @@ for (int i = 0; i < 3; i++)
     bt.LockImage = new GameObject("Lock");
     bt.LockImage.transform.SetParent(bt.transform);
     bt.gameObject.AddComponent<AudioSource>();
+    bt.BadChoiceSound = new AudioClip { name = "bad choice" };
     bt.BtNum = i;
     bt.StarsFill = save.LevelStars[i];
     bt.UpdateBt();
