@@ -52,7 +52,7 @@ namespace UnityEngine
             frame++;
             down = pressed; pressed = new HashSet<KeyCode>();
             Time.deltaTime = dt * Time.timeScale;
-            var live = Behaviours().ToList();
+            var live = Behaviours();
             foreach (var b in live.Where(b => !b.started)) { b.started = true; Call(b, "Start"); }
             foreach (var b in live) Call(b, "Update");
             foreach (var r in routines.ToList())
@@ -69,17 +69,11 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Behaviours() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
-        internal static void Call(object target, string name, params object[] args)
+        /// <summary>Calls a script's method by name, of any access, as the engine's messages do.</summary>
+        internal static object Call(object target, string name, params object[] args)
         {
             var m = target.GetType().GetMethod(name, Flags);
-            if (m == null) return;
-            m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : args, null);
-        }
-
-        internal static IEnumerator Invoke(object target, string name, object arg)
-        {
-            var m = target.GetType().GetMethod(name, Flags);
-            return (IEnumerator)m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { arg }, null);
+            return m?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : args, null);
         }
 
         /// <summary>Runs a coroutine to its first yield now, then resumes it from later frames.</summary>
@@ -116,7 +110,7 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public Coroutine StartCoroutine(string methodName, object value = null) => StartCoroutine(Engine.Invoke(this, methodName, value));
+        public Coroutine StartCoroutine(string methodName, object value = null) => StartCoroutine((IEnumerator)Engine.Call(this, methodName, value));
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
