@@ -23,7 +23,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions showOptions)
         {
             Debug.Log("[ad] " + placementId);
-            Engine.Start(null, Close(showOptions, NextResult));
+            Engine.Start(Close(showOptions, NextResult));
         }
 
         static IEnumerator Close(ShowOptions options, ShowResult result)

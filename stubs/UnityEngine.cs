@@ -25,7 +25,7 @@ namespace UnityEngine
         static int frame;
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        class Routine { public MonoBehaviour owner; public IEnumerator it; public float wait; public int frame; }
+        class Routine { public IEnumerator it; public float wait; public int frame; }
 
         /// <summary>Starts afresh: no objects, coroutines, tweens, log, saved prefs; time scale 1.</summary>
         public static void Reset()
@@ -77,7 +77,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs a coroutine to its first yield now, then resumes it from later frames.</summary>
-        internal static void Start(MonoBehaviour owner, IEnumerator it) => Step(new Routine { owner = owner, it = it });
+        internal static void Start(IEnumerator it) => Step(new Routine { it = it });
 
         static void Step(Routine r)
         {
@@ -114,7 +114,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            Engine.Start(this, routine);
+            Engine.Start(routine);
             return new Coroutine();
         }
 
