@@ -37,8 +37,9 @@ public class ForestGuyController : MonoBehaviour
 
     public void getTarget()
     {
-        // Looks up the object named "Truck" every frame until one is found; if it never exists,
-        // Find returns null and .transform throws each frame.
-        Target = GameObject.Find("Truck").transform;
+        // Looks up the object named "Truck" every frame until one is found.
+        GameObject truck = GameObject.Find("Truck");
+        if (truck != null)
+            Target = truck.transform;
     }
 }

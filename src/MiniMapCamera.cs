@@ -40,13 +40,16 @@ public class MiniMapCamera : MonoBehaviour {
 
     private void ZoomItems() {
 
-        // Only the first entry is null-checked; a destroyed later marker still gets scaled.
         if (MiniMapItems.Length == 0 || MiniMapItems[0] == null) {
             return;
         }
 
         float itemScale = 3;
         foreach (GameObject mark in MiniMapItems) {
+            // A marker destroyed since the list was built is skipped.
+            if (mark == null) {
+                continue;
+            }
             // Markers grow with zoom so they stay readable, e.g. zoom 4 gives scale 12.
             float newScale = (currentZoom) * itemScale;
 
@@ -65,8 +68,9 @@ public class MiniMapCamera : MonoBehaviour {
         Debug.Log("Getting Item List");
         MiniMapItems = GameObject.FindGameObjectsWithTag("MiniMapItem");
 
-        // Zooming in applies the new scale to the freshly found markers.
-        ZoomIn(true);
+        // The current zoom is applied to the freshly found markers, without a zoom step.
+        ThisCam.orthographicSize = (currentZoom) * ZoomFactor;
+        ZoomItems();
     }
 
     public IEnumerator RebuildItemList() {
