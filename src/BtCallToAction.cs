@@ -15,7 +15,7 @@ public class BtCallToAction : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Image comp = GetComponent<Image>() as Image;
+        Image comp = GetComponent<Image>();
         comp.DOColor(ColorB, 0.35f).SetLoops(-1, LoopType.Yoyo);
     }
 

@@ -35,17 +35,17 @@ public class HandBrakeToogle : MonoBehaviour
             // Completes the running loop before starting a new one, so tweens tagged "BrakeBt" do
             // not pile up.
             DOTween.Kill("BrakeBt", true);
-            HandBrakePic.DOColor(new Color32((byte)255, (byte)255, (byte)255, (byte)255), 0.1f);
+            HandBrakePic.DOColor(new Color32(255, 255, 255, 255), 0.1f);
             // Red at low alpha, yoyoing forever, shows the brake is on; it runs alongside the
             // short tween to white above.
-            HandBrakePic.DOColor(new Color32((byte)255,(byte)0,(byte)0,(byte)50), 0.25f).SetLoops(-1,LoopType.Yoyo).SetId("BrakeBt");
+            HandBrakePic.DOColor(new Color32(255,0,0,50), 0.25f).SetLoops(-1,LoopType.Yoyo).SetId("BrakeBt");
 
         }
         else
         {
             DOTween.Kill("BrakeBt", true);
             DOTween.Kill("BrakeBtScale", true);
-            HandBrakePic.DOColor(new Color32((byte)0,(byte)255,(byte)0,(byte)255), 0.25f).SetId("BrakeBt");
+            HandBrakePic.DOColor(new Color32(0,255,0,255), 0.25f).SetId("BrakeBt");
         }
 
     }

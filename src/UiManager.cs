@@ -169,7 +169,7 @@ public class UiManager : MonoBehaviour {
         string T = string.Empty + Mathf.RoundToInt(Timeleft) + " *5 = " + calculTimePoint + " $";
         string CB = Crates.Length + " *250 =" + CratesBonus + " $";
 
-        int TotalScore = calculTimePoint + CratesBonus + Mathf.RoundToInt(Stars * 250);
+        int TotalScore = calculTimePoint + CratesBonus + Stars * 250;
         string TS = TotalScore + " $";
         // This reads PlayerCash before the increment below, so it is the balance the tally ends
         // on.
@@ -275,11 +275,11 @@ public class UiManager : MonoBehaviour {
                 AudioSource.PlayClipAtPoint (CoinSound, GameObject.Find ("RCCMainCamera").transform.position);
                 TotalScoreTxt.text = ScoreToDouble + " $";
 
-                TotalCashTxt.DOText ( GlobalsSingleton.Instance.PlayerCash + Mathf.RoundToInt (ScoreToDouble / 2) + "  $ " , 1);
+                TotalCashTxt.DOText ( GlobalsSingleton.Instance.PlayerCash + ScoreToDouble / 2 + "  $ " , 1);
                 FlashText(TotalCashTxt);
 
                 AudioSource.PlayClipAtPoint (CoinSound, GameObject.Find ("RCCMainCamera").transform.position);
-                GlobalsSingleton.Instance.PlayerCash += Mathf.RoundToInt (ScoreToDouble / 2);
+                GlobalsSingleton.Instance.PlayerCash += ScoreToDouble / 2;
                 GlobalsSingleton.Instance.SaveProgress ();
 
                 AudioSource.PlayClipAtPoint (CoinSound, GameObject.Find ("RCCMainCamera").transform.position);
