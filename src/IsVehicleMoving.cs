@@ -29,7 +29,7 @@ public class IsVehicleMoving : MonoBehaviour
     /// <summary>
     /// Holds squared speeds, not positions.
     /// </summary>
-    public float[] previousLocations = new float[3];
+    public float[] previousLocations = new float[noMovementFrames];
     /// <summary>
     /// Seconds below the threshold before the stuck panel slides in.
     /// </summary>
@@ -87,7 +87,7 @@ public class IsVehicleMoving : MonoBehaviour
 
         if (!Inited)
         {
-            Inited = true; ;
+            Inited = true;
             InitSnapshot();
             return;
         }
