@@ -8,7 +8,6 @@ public class ForestGuyController : MonoBehaviour
     public AnimToPlay AnimAjouer;
     public bool ShouldLookAt;
     public Transform Target;
-    private Vector3 tempPos;
 	// Use this for initialization
 	void Start ()
 	{
@@ -30,8 +29,7 @@ public class ForestGuyController : MonoBehaviour
 	    }
 	    else
 	    {
-	        tempPos = new Vector3(Target.position.x, Target.position.y, Target.position.z);
-	        transform.LookAt(tempPos);
+	        transform.LookAt(Target.position);
 	    }
 	}
 
