@@ -31,14 +31,14 @@ public class TFFPS : MonoBehaviour
 
     void OnGUI()
     {
-        Rect ShadowLayer = new Rect(10, 10, 200, 30);
+        Rect FrontLayer = new Rect(10, 10, 200, 30);
         // The black copy is drawn one pixel offset before the white one to act as a shadow.
         Rect BackLayer = new Rect(11, 11, 200, 30);
         GUI.color = Color.black;
         GUI.Label(BackLayer, fps);
 
         GUI.color = Color.white;
-        GUI.Label(ShadowLayer, fps);
+        GUI.Label(FrontLayer, fps);
     }
 
     /// <summary>
